@@ -494,8 +494,6 @@ public class MosquitoController : MonoBehaviour
         speed_boost = false;
         boost_stamina = 1f;
         boost_maxspd = 1f;
-        // Acceleration is reset to 5, not divided by boost_acc, so a boost followed by a cancel
-        // can change the acceleration value set in the inspector.
-        acceleration = 5;
+        acceleration /= boost_acc;
     }
 }

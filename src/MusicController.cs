@@ -17,9 +17,7 @@ public class MusicController : MonoBehaviour
     void Start()
     {
         if (set_volume!=null) {
-            // A stored volume of 0 is treated as unset, because GetFloat returns 0 for a missing
-            // key. This means a volume the player set to 0 comes back as 1.
-            if (PlayerPrefs.GetFloat("volume")==0) {
+            if (!PlayerPrefs.HasKey("volume")) {
                 set_volume.value =1;
                 PlayerPrefs.SetFloat("volume", set_volume.value);
             }
@@ -28,7 +26,7 @@ public class MusicController : MonoBehaviour
             }
         }
 
-        if (SceneManager.GetActiveScene().buildIndex == 0 && PlayerPrefs.GetFloat("volume")==0) {
+        if (SceneManager.GetActiveScene().buildIndex == 0 && !PlayerPrefs.HasKey("volume")) {
             PlayerPrefs.SetFloat("volume", 1);
         }
         

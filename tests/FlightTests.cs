@@ -178,6 +178,7 @@ public class FlightTests
         Do("frames 50", "tap stop", "frames 1");
         Assert.False(anim("Sucking") || anim("Pre_Suck"));
         Assert.True(anim("Post_Suck") && anim("Flying"));
+        Assert.Equal(0, m.transform.eulerAngles.x);
         Assert.False(m.mosquitoState.CheckIsSucking());
     }
 }

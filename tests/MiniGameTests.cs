@@ -117,6 +117,9 @@ public class MiniGameTests
     public void OtherScriptsAddCellsAndStopTheGame()
     {
         Do("add red 2", "add white 1");
+        var spread = Cells("red")[4].transform.position;
+        Do("frames 1");
+        Assert.True(spread.magnitude > 0 && Vector3.Distance(spread, Cells("red")[4].transform.position) > 0);
         Assert.Equal(5, game.getRed_Cell());
         Place("red", new Vector3(-3, 0, 0), new Vector3(0, 0, 3), new Vector3(3, 0, 0), new Vector3(3, 0, 3), new Vector3(-3, 0, 3));
         Place("white", new Vector3(0, 0, -4), new Vector3(0, 0, -4));

@@ -39,8 +39,8 @@ public class Host
         {
             var done = w[0] == "scene" ? Load(Array.IndexOf(sceneNames, w[1]))
                 : w[0] == "frames" ? Frames(int.Parse(w[1]))
-                : SceneManager.GetActiveScene().buildIndex == 0 && music != null ? Menu(w)
-                : SceneManager.GetActiveScene().buildIndex == 1 && mosquito != null ? Flight(w)
+                : music != null ? Menu(w)
+                : mosquito != null ? Flight(w)
                 : game != null && Minigame(w);
             return done ? Show() : $"can't do '{line}' here";
         }

@@ -78,7 +78,6 @@ namespace UnityEngine
 
         public int positionCount { get => positions.Length; set => System.Array.Resize(ref positions, value); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class Shader : Object
@@ -88,8 +87,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
     }
 
     public struct AnimatorClipInfo { }

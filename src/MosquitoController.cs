@@ -350,15 +350,16 @@ public class MosquitoController : MonoBehaviour
         }
         
 
-        // Ending a bite sets a 7 s cooldown, unfreezes position, and queues the pitch to be undone
-        // if the tilt had finished.
+        // Ending a bite sets a 7 s cooldown, unfreezes position, stops a tilt still under way and
+        // queues its pitch to be undone.
         if (StopBite == true) {
             bitecooldown = 7;
             MosquitoModal.constraints = RigidbodyConstraints.FreezeRotationX | RigidbodyConstraints.FreezeRotationZ;
-            if (WaitToBeTurnBack == true) {
+            if (WaitToBeTurnBack == true || makeRotate == true) {
                 TurnBack = true;
                 WaitToBeTurnBack = false;
             }
+            makeRotate = false;
             transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y,0);
             isSucking = false;
             mosquitoState.Post_Suck();

@@ -164,6 +164,17 @@ public class FlightTests
     }
 
     [Fact]
+    public void ASwatDuringTheTiltEndsItSoTheInsectLandsAgain()
+    {
+        FaceSkin();
+        Do("tap bite", "bob swat", "frames 2", "bob calm");
+        Assert.False(m.getisSucking());
+        Do("hold down", "frames 35", "let down");
+        Assert.True(anim("Idle") && !anim("Pre_Suck"));
+        Assert.False(m.source.isPlaying);
+    }
+
+    [Fact]
     public void FeedingSetsPreSuckThenSuckingAndPostSuckReturnsToFlying()
     {
         Do("hold up", "frames 5", "let up");

@@ -122,6 +122,7 @@ public class Host
         Box(body, 0.2f, 0.1f, 0.4f);
         m.mosquitoState = body.AddComponent<MosquitoState>();
         m.mosquitoState.anim = body.AddComponent<Animator>();
+        m.mosquitoState.anim.clip = new AnimationClip { name = "Pre_Suck", length = 1.5f };
         m.source = body.AddComponent<AudioSource>();
         m.LowerPart = Box(Make("LowerPart", new Vector3(0, 0.04f, 0.1f), body.transform), 0.1f, 0.1f, 0.1f).gameObject.AddComponent<PartCollision>();
         m.FrontPart = Box(Make("FrontPart", new Vector3(0, 0.16f, 0.2f), body.transform), 0.1f, 0.1f, 0.1f).gameObject.AddComponent<PartCollision>();

@@ -41,10 +41,9 @@ public class MosquitoState : MonoBehaviour
                 anim.SetBool("Pre_Suck", true);
                 anim.SetBool("Flying", false);
                 
-                // The Sucking bool is set after the length of the current clip info array, which
-                // is an entry count and not seconds. A coroutine is started on every frame spent
-                // in this state.
-                WaitTime = anim.GetCurrentAnimatorClipInfo(0).Length;
+                // The Sucking bool is set once the current clip has played its length in seconds.
+                // A coroutine is started on every frame spent in this state.
+                WaitTime = anim.GetCurrentAnimatorClipInfo(0)[0].clip.length;
                 StartCoroutine(Example("Sucking",true));
                 break;
             case (int)State.Post_Suck:

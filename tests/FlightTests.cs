@@ -180,10 +180,10 @@ public class FlightTests
         Do("hold up", "frames 5", "let up");
         FaceSkin();
         Assert.True(anim("Flying"));
-        Do("tap bite", "frames 20");
+        Do("tap bite", "frames 80");
         Assert.True(anim("Pre_Suck"));
         Assert.False(anim("Sucking"));
-        Do("frames 50");
+        Do("frames 10");
         Assert.True(anim("Sucking"));
         Do("frames 50", "tap stop", "frames 1");
         Assert.False(anim("Sucking") || anim("Pre_Suck"));

@@ -90,15 +90,24 @@ namespace UnityEngine
         public Material(Shader shader) { }
     }
 
-    public struct AnimatorClipInfo { }
+    public class AnimationClip : Object
+    {
+        public float length;
+    }
+
+    public struct AnimatorClipInfo
+    {
+        public AnimationClip clip;
+    }
 
     public class Animator : Behaviour
     {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var value) && value;
-        /// <summary>One clip playing.</summary>
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new AnimatorClipInfo[1];
+        /// <summary>The one clip playing.</summary>
+        public AnimationClip clip;
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) => new[] { new AnimatorClipInfo { clip = clip } };
     }
 
     /// <summary>Plays its clip for a set length in seconds.</summary>

@@ -32,10 +32,12 @@ public class JoyButton : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, 
 
 
         // Only a lift while still over the control counts as a tap, because exit clears this flag.
+        // The lift clears it too, so a later lift after an ignored press is no tap.
         if (WaitTobeRelease)
         {
             Released = true;
         }
+        WaitTobeRelease = false;
 
     }
 

@@ -294,6 +294,8 @@ public class MiniGame : MonoBehaviour
                 GameObject[] destoryBridge = GameObject.FindGameObjectsWithTag("Bridge");
                 for(var i1 = 0 ; i1 < destoryBridge.Length ; i1++)
                 {
+                    // The material made for the segment goes with it.
+                    Destroy(destoryBridge[i1].GetComponent<LineRenderer>().sharedMaterial);
                     Destroy(destoryBridge[i1]);
                 }
                 

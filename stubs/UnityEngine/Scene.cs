@@ -71,6 +71,7 @@ namespace UnityEngine
     public class LineRenderer : Component
     {
         public Material material;
+        public Material sharedMaterial => material;
         public float startWidth, endWidth;
         public Color startColor, endColor;
         public bool useWorldSpace = true;

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 public static class GPGSIds
 {
     /// <summary>
@@ -5,4 +7,9 @@ public static class GPGSIds
     /// identifier.
     /// </summary>
     public const string achievement_flyeasedata = "ACHIEVEMENT_FLYEASEDATA_ID";
+
+    /// <summary>
+    /// Const, so referencing code compiles this value in; rebuild callers after changing it.
+    /// </summary>
+    public const string achievement_login = "ACHIEVEMENT_LOGIN_ID";
 }

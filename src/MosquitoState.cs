@@ -44,7 +44,7 @@ public class MosquitoState : MonoBehaviour
                 // The Sucking bool is set once the current clip has played its length in seconds.
                 // A coroutine is started on every frame spent in this state.
                 WaitTime = anim.GetCurrentAnimatorClipInfo(0)[0].clip.length;
-                StartCoroutine(Example("Sucking",true));
+                StartCoroutine(SetBoolAfterWait("Sucking",true));
                 break;
             case (int)State.Post_Suck:
                 anim.SetBool("Post_Suck", true);
@@ -96,7 +96,7 @@ public class MosquitoState : MonoBehaviour
         return false;
     }
     
-    IEnumerator Example(string AnimName, bool Play)
+    IEnumerator SetBoolAfterWait(string AnimName, bool Play)
     {
         yield return new WaitForSeconds(WaitTime);
         anim.SetBool(AnimName,Play);

@@ -102,8 +102,6 @@ public class MiniGame : MonoBehaviour
         // touched the first time so the same tap cannot count twice.
         if (Input.GetMouseButtonDown(0))
         {
-            Vector3 viewportPos = cam.ScreenToViewportPoint(Input.mousePosition);
-        
             Ray ray = cam.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
 
@@ -169,7 +167,6 @@ public class MiniGame : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            Vector3 point = cam.ScreenToWorldPoint(Input.GetTouch(0).position);
             Ray ray = cam.ScreenPointToRay(Input.GetTouch(0).position);
             RaycastHit hit;
             switch (Input.GetTouch(0).phase) 
@@ -236,7 +233,7 @@ public class MiniGame : MonoBehaviour
             angle*=(-1);
 
         }
-        angle = (float) (180 / Mathf.PI * Mathf.Atan(angle));
+        angle = 180 / Mathf.PI * Mathf.Atan(angle);
 
         col.transform.Rotate(0f,angle,0f);
     }
